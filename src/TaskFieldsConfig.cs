@@ -1,0 +1,307 @@
+using System.Collections.Generic;
+using Microsoft.Extensions.Logging;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.ServerCluster.Server;
+using PELDEBEX.Utils.Common;
+
+namespace PELDEBEX.Client.Config
+{
+    public partial class TaskFieldsConfig : IClientConfig
+    {
+        private static readonly ILogger m_logger = AppLogger.CreateLogger(System.Reflection.MethodBase.GetCurrentMethod()?.DeclaringType);
+
+        // fields
+        public FieldLabelConfig NameField;
+        public FieldLabelConfig StartDateField;
+        public FieldLabelConfig EndDateField;
+        public FieldLabelConfig TypeField;
+        public FieldLabelConfig PriorityField;
+        public FieldLabelConfig StatusField;
+        public FieldLabelConfig CompleteField;
+        public FieldLabelConfig EmailReminderField;
+        public FieldLabelConfig PopupReminderField;
+        public FieldLabelConfig LinksField;
+        public FieldLabelConfig AssignToField;
+        public FieldLabelConfig AttachmentsField;
+        public FieldLabelConfig ViewHistoryField;
+        public FieldLabelConfig LinkedItemsField;
+        public FieldLabelConfig CustomField1Field;
+        public FieldLabelConfig CustomField2Field;
+        public FieldLabelConfig CustomField3Field;
+
+        private static TaskFieldsConfig m_instance;
+        private static readonly object m_instanceLock = new object();
+
+        public static TaskFieldsConfig InstanceOf()
+        {
+            lock (m_instanceLock)
+            {
+                return m_instance ?? (m_instance = new TaskFieldsConfig());
+            }
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        private TaskFieldsConfig()
+        {
+            // The built-in fields start visible and the three custom fields start hidden;
+            // LoadConfig keeps these defaults for any field the server has no setting for.
+            NameField = new FieldLabelConfig { Id = NameId, DisplayName = "", IsVisible = true };
+            StartDateField = new FieldLabelConfig { Id = StartDateId, DisplayName = "", IsVisible = true };
+            EndDateField = new FieldLabelConfig { Id = EndDateId, DisplayName = "", IsVisible = true };
+            TypeField = new FieldLabelConfig { Id = TypeId, DisplayName = "", IsVisible = true };
+            PriorityField = new FieldLabelConfig { Id = PriorityId, DisplayName = "", IsVisible = true };
+            StatusField = new FieldLabelConfig { Id = StatusId, DisplayName = "", IsVisible = true };
+            CompleteField = new FieldLabelConfig { Id = CompleteId, DisplayName = "", IsVisible = true };
+            EmailReminderField = new FieldLabelConfig { Id = EmailReminderId, DisplayName = "", IsVisible = true };
+            PopupReminderField = new FieldLabelConfig { Id = PopupReminderId, DisplayName = "", IsVisible = true };
+            LinksField = new FieldLabelConfig { Id = LinksId, DisplayName = "", IsVisible = true };
+            AssignToField = new FieldLabelConfig { Id = AssignToId, DisplayName = "", IsVisible = true };
+            AttachmentsField = new FieldLabelConfig { Id = AttachmentsId, DisplayName = "", IsVisible = true };
+            ViewHistoryField = new FieldLabelConfig { Id = ViewHistoryId, DisplayName = "", IsVisible = true };
+            LinkedItemsField = new FieldLabelConfig { Id = LinkedItemsId, DisplayName = "", IsVisible = true };
+            CustomField1Field = new FieldLabelConfig { Id = TaskCustomField1Id, DisplayName = "", IsVisible = false };
+            CustomField2Field = new FieldLabelConfig { Id = TaskCustomField2Id, DisplayName = "", IsVisible = false };
+            CustomField3Field = new FieldLabelConfig { Id = TaskCustomField3Id, DisplayName = "", IsVisible = false };
+        }
+
+        /// <summary>
+        /// Returns a new list in fixed display order built from the current field objects. Changes
+        /// made to an item change the config itself, but reassigning a field afterwards does not
+        /// update a list returned earlier.
+        /// </summary>
+        public IEnumerable<FieldLabelConfig> GetTaskFieldsList()
+        {
+            return new List<FieldLabelConfig>
+            {
+                NameField,
+                StartDateField,
+                EndDateField,
+                TypeField,
+                PriorityField,
+                StatusField,
+                CompleteField,
+                EmailReminderField,
+                PopupReminderField,
+                LinksField,
+                AssignToField,
+                AttachmentsField,
+                ViewHistoryField,
+                LinkedItemsField,
+                CustomField1Field,
+                CustomField2Field,
+                CustomField3Field
+            };
+        }
+
+        /// <summary>
+        /// Load configuration
+        /// </summary>
+        public void LoadConfig()
+        {
+            try
+            {
+                IServerSettingDB serverSettingDB = ServerProvider.Server.ServerSettingDB;
+                // Same server setting store as the local variable above, just fetched again
+                // through the provider.
+                var xml = ServerProvider.Server.ServerSettingDB.Get(NameId);
+                // Each field is stored under its own server setting key, its Id, as a separate XML
+                // document. A missing setting, or one with a null value, keeps the constructor
+                // default, so the server only needs settings for fields that were changed.
+                if (xml?.Value != null)
+                    NameField = XmlDataClass.FromXml<FieldLabelConfig>(xml.Value);
+
+                var xml1 = serverSettingDB.Get(StartDateId);
+                if (xml1?.Value != null)
+                    StartDateField = XmlDataClass.FromXml<FieldLabelConfig>(xml1.Value);
+
+                var xml2 = serverSettingDB.Get(EndDateId);
+                if (xml2?.Value != null)
+                    EndDateField = XmlDataClass.FromXml<FieldLabelConfig>(xml2.Value);
+
+                var xml3 = serverSettingDB.Get(TypeId);
+                if (xml3?.Value != null)
+                    TypeField = XmlDataClass.FromXml<FieldLabelConfig>(xml3.Value);
+
+                var xml4 = serverSettingDB.Get(PriorityId);
+                if (xml4?.Value != null)
+                    PriorityField = XmlDataClass.FromXml<FieldLabelConfig>(xml4.Value);
+
+                var xml5 = serverSettingDB.Get(StatusId);
+                if (xml5?.Value != null)
+                    StatusField = XmlDataClass.FromXml<FieldLabelConfig>(xml5.Value);
+
+                var xml6 = serverSettingDB.Get(CompleteId);
+                if (xml6?.Value != null)
+                    CompleteField = XmlDataClass.FromXml<FieldLabelConfig>(xml6.Value);
+
+                var xml7 = serverSettingDB.Get(EmailReminderId);
+                if (xml7?.Value != null)
+                    EmailReminderField = XmlDataClass.FromXml<FieldLabelConfig>(xml7.Value);
+
+                var xml8 = serverSettingDB.Get(PopupReminderId);
+                if (xml8?.Value != null)
+                    PopupReminderField = XmlDataClass.FromXml<FieldLabelConfig>(xml8.Value);
+
+                var xml9 = serverSettingDB.Get(LinksId);
+                if (xml9?.Value != null)
+                    LinksField = XmlDataClass.FromXml<FieldLabelConfig>(xml9.Value);
+
+                var xml10 = serverSettingDB.Get(AssignToId);
+                if (xml10?.Value != null)
+                    AssignToField = XmlDataClass.FromXml<FieldLabelConfig>(xml10.Value);
+
+                var xml11 = serverSettingDB.Get(AttachmentsId);
+                if (xml11?.Value != null)
+                    AttachmentsField = XmlDataClass.FromXml<FieldLabelConfig>(xml11.Value);
+
+                var xml12 = serverSettingDB.Get(ViewHistoryId);
+                if (xml12?.Value != null)
+                    ViewHistoryField = XmlDataClass.FromXml<FieldLabelConfig>(xml12.Value);
+
+                var xml13 = serverSettingDB.Get(LinkedItemsId);
+                if (xml13?.Value != null)
+                    LinkedItemsField = XmlDataClass.FromXml<FieldLabelConfig>(xml13.Value);
+
+
+                var xml14 = serverSettingDB.Get(TaskCustomField1Id);
+                if (xml14?.Value != null)
+                    CustomField1Field = XmlDataClass.FromXml<FieldLabelConfig>(xml14.Value);
+
+                var xml15 = serverSettingDB.Get(TaskCustomField2Id);
+                if (xml15?.Value != null)
+                    CustomField2Field = XmlDataClass.FromXml<FieldLabelConfig>(xml15.Value);
+
+                var xml16 = serverSettingDB.Get(TaskCustomField3Id);
+                if (xml16?.Value != null)
+                    CustomField3Field = XmlDataClass.FromXml<FieldLabelConfig>(xml16.Value);
+
+                // default fields name
+                NameField.Name = TaskFieldNameName;
+                StartDateField.Name = TaskFieldNameStartDate;
+                EndDateField.Name = TaskFieldNameEndDate;
+                TypeField.Name = TaskFieldNameType;
+                PriorityField.Name = TaskFieldNamePriority;
+                StatusField.Name = TaskFieldNameStatus;
+                CompleteField.Name = TaskFieldNameComplete;
+                EmailReminderField.Name = TaskFieldNameEmailReminder;
+                PopupReminderField.Name = TaskFieldNamePopupReminder;
+                LinksField.Name = TaskFieldNameLinks;
+                AssignToField.Name = TaskFieldNameAssignTo;
+                AttachmentsField.Name = TaskFieldNameAttachments;
+                ViewHistoryField.Name = TaskFieldNameViewHistory;
+                LinkedItemsField.Name = TaskFieldNameLinkedItems;
+                CustomField1Field.Name = TaskFieldNameCustomField1;
+                CustomField2Field.Name = TaskFieldNameCustomField2;
+                CustomField3Field.Name = TaskFieldNameCustomField3;
+            }
+            catch (System.Exception ex)
+            {
+                // Load errors are logged and swallowed; fields read before the failure keep their
+                // server values and the rest keep their previous values.
+                m_logger.LogError(ex, "LoadConfig error");
+            }
+        }
+
+        /// <summary>
+        /// Save configuration
+        /// </summary>
+        public void SaveConfig()
+        {
+            // Writes every field that is not null, one server setting each, with no try/catch, so
+            // an exception here reaches the caller and the remaining fields are not written. Each
+            // write stands alone, so a failure part way through leaves the server with a mix of
+            // old and new settings.
+            IServerSettingDB serverSettingDB = ServerProvider.Server.ServerSettingDB;
+
+            // The null checks matter only if a caller cleared a field, because both the
+            // constructor and LoadConfig always leave every field set.
+            if (NameField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = NameId, Value = NameField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (StartDateField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = StartDateId, Value = StartDateField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (EndDateField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = EndDateId, Value = EndDateField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (TypeField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = TypeId, Value = TypeField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (PriorityField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = PriorityId, Value = PriorityField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (StatusField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = StatusId, Value = StatusField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (CompleteField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = CompleteId, Value = CompleteField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (EmailReminderField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = EmailReminderId, Value = EmailReminderField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (PopupReminderField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = PopupReminderId, Value = PopupReminderField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (LinksField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = LinksId, Value = LinksField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (AssignToField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = AssignToId, Value = AssignToField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (AttachmentsField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = AttachmentsId, Value = AttachmentsField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (ViewHistoryField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = ViewHistoryId, Value = ViewHistoryField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (LinkedItemsField != null)
+            {
+                ServerSetting config = new ServerSetting { Key = LinkedItemsId, Value = LinkedItemsField.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (CustomField1Field != null)
+            {
+                ServerSetting config = new ServerSetting { Key = TaskCustomField1Id, Value = CustomField1Field.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (CustomField2Field != null)
+            {
+                ServerSetting config = new ServerSetting { Key = TaskCustomField2Id, Value = CustomField2Field.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+            if (CustomField3Field != null)
+            {
+                ServerSetting config = new ServerSetting { Key = TaskCustomField3Id, Value = CustomField3Field.ToXml() };
+                serverSettingDB.SaveOrUpdate(config);
+            }
+        }
+    }
+}
