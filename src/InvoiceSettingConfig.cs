@@ -4,10 +4,7 @@ using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.ServerCluster.Module;
 using PELDEBEX.ServerCluster.Server;
 using PELDEBEX.Utils.Common;
-using PELDEBEX.Utils.Facility;
-using PELDEBEX.Object.Proxy;
 using Microsoft.Extensions.Logging;
-using PELDEBEX.Client.Resources;
 
 namespace PELDEBEX.Client.Config
 {
