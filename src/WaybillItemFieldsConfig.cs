@@ -533,6 +533,26 @@ namespace PELDEBEX.Client.Config
                 ServerSettingDB.SaveOrUpdate(serverSetting);
             }
 
+            if (Phone != null)
+            {
+                ServerSetting serverSetting = new ServerSetting()
+                {
+                    Key = WaybillItemFieldNames.Phone,
+                    Value = XmlDataClass.ToXml(Phone)
+                };
+                ServerSettingDB.SaveOrUpdate(serverSetting);
+            }
+
+            if (PriceCode != null)
+            {
+                ServerSetting serverSetting = new ServerSetting()
+                {
+                    Key = WaybillItemFieldNames.PriceCode,
+                    Value = XmlDataClass.ToXml(PriceCode)
+                };
+                ServerSettingDB.SaveOrUpdate(serverSetting);
+            }
+
             if (AddressSuite != null)
             {
                 ServerSetting serverSetting = new ServerSetting()

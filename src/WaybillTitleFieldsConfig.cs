@@ -6,7 +6,6 @@ using PELDEBEX.Utils.Common;
 using PELDEBEX.Utils.Common.Constants;
 
 using Microsoft.Extensions.Logging;
-using PELDEBEX.Client.Access.Proxy.File;
 
 namespace PELDEBEX.Client.Config
 {
