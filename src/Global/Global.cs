@@ -44,6 +44,9 @@ namespace PELDEBEX.Client.Global
         /// <summary>The logged-in user, set by the caller at login.</summary>
         public static Guid LoginUserId { get; set; }
 
+        /// <summary>The current connection, set by the caller when it connects.</summary>
+        public static ClientConnection CurrentConnection { get; set; } = new ClientConnection();
+
         /// <summary>The user's registry, UserRegistry.xml in DataPath.</summary>
         public static XmlRegistry UserRegistry
         {
