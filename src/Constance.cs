@@ -21,5 +21,24 @@ namespace PELDEBEX.Client.Config
             public const string ProjectPluralName = "EntityName.ProjectPlural";
             public const string UserPluralName = "EntityName.UserPlural";
         }
+
+        /// <summary>
+        /// User registry sections and value names; the per-entity names are formats of the
+        /// EntityType.
+        /// </summary>
+        public static class StandardRegitstry
+        {
+            public const string DisplaySort = "DisplaySort";
+            public const string ShowType = "ShowEntityType";
+            public const string ShowTypeOld = "ShowType";
+            public const string SortByType = "SortByEntityType";
+            public const string SortByTypeOld = "SortByType";
+            public const string ShowDisabled = "ShowDisabled{0}";
+            public const string SortOptions = "SortOptions{0}";
+            public const string ArrangeAtoZ = "ArrangeAtoZ{0}";
+            public const string Editor = "Editor";
+            public const string DefaultFont = "DefaultFont";
+            public const string DefaultFontSize = "DefaultFontSize";
+        }
     }
 }

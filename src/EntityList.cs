@@ -71,8 +71,8 @@ namespace PELDEBEX.Client.Config
                 var str = Global.Global.UserRegistry.LoadKey(CommonDomain, entity);
 
                 // Older stored XML without a TopMost element would deserialize as false. When the
-                // marker text is absent, TopMost is forced on so it matches the default.
-                bool containsTopMost = str.IndexOf("IsTopMost", StringComparison.Ordinal) > -1;
+                // <TopMost> element is absent, TopMost is forced on so it matches the default.
+                bool containsTopMost = str.IndexOf("<TopMost>", StringComparison.Ordinal) > -1;
                 var rtv = (EntityListConfig)XmlDataClass.FromXml(typeof(EntityListConfig), str);
                 if (!containsTopMost)
                 {

@@ -1,12 +1,9 @@
 using System;
 using System.Windows.Forms;
-using DevExpress.XtraScheduler.UI;
-using DevExpress.XtraTreeList;
 using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Utility;
 using PELDEBEX.Utils.Common;
-using PELDEBEX.Object.Proxy;
 using Microsoft.Extensions.Logging;
 
 namespace PELDEBEX.Client.Config
@@ -245,15 +242,16 @@ namespace PELDEBEX.Client.Config
         }
 
         /// <summary>
-        /// The reference never changes and the property has no setter, so callers change entries
-        /// rather than swapping the dictionary.
+        /// Callers change entries rather than swapping the dictionary; the setter is there for
+        /// XmlSerializer, which writes and reads only the properties it can set.
         /// </summary>
-        private readonly SerializableDictionary<EntityType,ItemDirection> _itemDirections =
+        private SerializableDictionary<EntityType,ItemDirection> _itemDirections =
             new SerializableDictionary<EntityType, ItemDirection>();
 
         public SerializableDictionary<EntityType,ItemDirection> ItemDirections
         {
             get { return _itemDirections; }
+            set { _itemDirections = value; }
         }
 
         private SerializableDictionary<EntityType,EntityLevel> _entityLevels =

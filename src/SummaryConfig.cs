@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Library.XML;
+using PELDEBEX.Utils.Common;
 using PELDEBEX.ServerCluster.Server;
 
 namespace PELDEBEX.Client.Config

@@ -44,6 +44,12 @@ namespace PELDEBEX.Client.Global
         /// <summary>The logged-in user, set by the caller at login.</summary>
         public static Guid LoginUserId { get; set; }
 
+        /// <summary>The user registry section of the item lists' settings.</summary>
+        public const string SubKey = "Software\\Welvifen Vision\\InfoFlo\\ItemList";
+
+        /// <summary>Whether contact names show first name first.</summary>
+        public static bool ContactDisplayFirstLast { get; set; } = true;
+
         /// <summary>The current connection, set by the caller when it connects.</summary>
         public static ClientConnection CurrentConnection { get; set; } = new ClientConnection();
 
