@@ -50,6 +50,9 @@ namespace PELDEBEX.Client.Global
         /// <summary>Whether contact names show first name first.</summary>
         public static bool ContactDisplayFirstLast { get; set; } = true;
 
+        /// <summary>The project's bulk e-mail address, as the server gives it.</summary>
+        public static string BulkEmailAddress { get; set; }
+
         /// <summary>The current connection, set by the caller when it connects.</summary>
         public static ClientConnection CurrentConnection { get; set; } = new ClientConnection();
 

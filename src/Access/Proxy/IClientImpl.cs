@@ -10,5 +10,17 @@ namespace PELDEBEX.Client.Access.Proxy
 
         /// <summary>The connected user's settings.</summary>
         IUserSettingDB UserSettingDB { get; }
+
+        /// <summary>The configs the server hands every client.</summary>
+        IClientConfigDB ClientConfigDB { get; }
+
+        /// <summary>The users' phone extensions.</summary>
+        IUserExtensionDB UserExtensionDB { get; }
+
+        /// <summary>The audio-visual server.</summary>
+        IAVServer AVServer { get; }
+
+        /// <summary>The project's settings.</summary>
+        IProjectDB ProjectDB { get; }
     }
 }
