@@ -8,8 +8,8 @@ using PELDEBEX.Server.Stub;
 namespace Example
 {
     /// <summary>
-    /// Starts as the client does: connects, logs a user in, then loads, changes, saves and loads
-    /// settings sections.
+    /// Starts as the client does: connects, logs a user in and loads every section, then changes,
+    /// saves and loads a few of them again.
     /// </summary>
     internal static class Program
     {
@@ -19,21 +19,27 @@ namespace Example
             PELDEBEX.Client.Global.Global.DataPath = Path.Combine(Path.GetTempPath(), "peldebex-example-" + Guid.NewGuid());
             PELDEBEX.Client.Global.Global.LoginUserId = Guid.NewGuid();
 
-            var notifications = NotificationsConfig.InstanceOf();
-            notifications.LoadConfig();
-            ActivityLog.InstanceOf().LoadConfig();
-            Console.WriteLine($"Loaded: e-mail alerts up to {notifications.EmailsMaxNumber}, calendar kept {ActivityLog.CalendarDaysToKeep} days");
+            Manager.LoadConfig();
+            Print("Loaded");
 
-            notifications.EmailsMaxNumber = 7;
-            ActivityLog.CalendarDaysToKeep = 30;
-            notifications.SaveConfig();
-            ActivityLog.InstanceOf().SaveConfig();
+            NotificationsConfig.InstanceOf().EmailsMaxNumber = 7;
+            NotificationsConfig.InstanceOf().SaveConfig();
+            TaskFilter.InstanceOf().ShowCompleted = false;
+            TaskFilter.InstanceOf().SaveConfig();
+            EntityName.Company = "Account";
+            EntityName.InstanceOf().SaveConfig();
 
-            notifications.EmailsMaxNumber = 0;
-            ActivityLog.CalendarDaysToKeep = 0;
-            notifications.LoadConfig();
-            ActivityLog.InstanceOf().LoadConfig();
-            Console.WriteLine($"Saved and loaded again: e-mail alerts up to {notifications.EmailsMaxNumber}, calendar kept {ActivityLog.CalendarDaysToKeep} days");
+            NotificationsConfig.InstanceOf().EmailsMaxNumber = 0;
+            TaskFilter.InstanceOf().ShowCompleted = true;
+            EntityName.Company = null;
+            Manager.LoadConfig();
+            Print("Saved and loaded again");
+        }
+
+        private static void Print(string when)
+        {
+            Console.WriteLine($"{when}: e-mail alerts up to {NotificationsConfig.InstanceOf().EmailsMaxNumber}, " +
+                $"completed tasks shown: {TaskFilter.InstanceOf().ShowCompleted}, companies are called \"{EntityName.Company}\"");
         }
     }
 }
