@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Global;
 using PELDEBEX.ServerCluster.Server;
-using PELDEBEX.Utils.Common;
 using Microsoft.Extensions.Logging;
 
 namespace PELDEBEX.Client.Config

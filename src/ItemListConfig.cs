@@ -1,7 +1,5 @@
 using System;
-using System.Windows.Forms;
 using PELDEBEX.ServerCluster.Object;
-using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Utility;
 using PELDEBEX.Utils.Common;
 using Microsoft.Extensions.Logging;
