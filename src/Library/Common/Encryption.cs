@@ -11,13 +11,14 @@ namespace PELDEBEX.Library.Common
     /// </summary>
     public static class Encryption
     {
-        private static readonly byte[] Salt = Encoding.UTF8.GetBytes("PELDEBEX.Registry");
+        private static readonly byte[] Key = DeriveKey();
 
         public static string EncryptRegistry(string value)
         {
-            using (var aes = CreateAes())
+            using (var aes = Aes.Create())
             using (var output = new MemoryStream())
             {
+                aes.Key = Key;
                 output.Write(aes.IV, 0, aes.IV.Length);
                 using (var stream = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
                 {
@@ -32,8 +33,9 @@ namespace PELDEBEX.Library.Common
         public static string DecryptRegistry(string value)
         {
             var bytes = Convert.FromBase64String(value);
-            using (var aes = CreateAes())
+            using (var aes = Aes.Create())
             {
+                aes.Key = Key;
                 var iv = new byte[aes.BlockSize / 8];
                 Array.Copy(bytes, iv, iv.Length);
                 aes.IV = iv;
@@ -46,16 +48,13 @@ namespace PELDEBEX.Library.Common
             }
         }
 
-        private static Aes CreateAes()
+        /// <summary>Derived once: the same key serves every value.</summary>
+        private static byte[] DeriveKey()
         {
-            var aes = Aes.Create();
-            using (var key = new Rfc2898DeriveBytes(typeof(Encryption).FullName, Salt, 10000))
+            using (var key = new Rfc2898DeriveBytes(typeof(Encryption).FullName, Encoding.UTF8.GetBytes("PELDEBEX.Registry"), 10000))
             {
-                aes.Key = key.GetBytes(32);
+                return key.GetBytes(32);
             }
-
-            aes.GenerateIV();
-            return aes;
         }
     }
 }
