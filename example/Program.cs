@@ -8,8 +8,8 @@ using PELDEBEX.Server.Stub;
 namespace Example
 {
     /// <summary>
-    /// Starts as the client does: connects, logs a user in and loads every section, then changes,
-    /// saves and loads a few of them again.
+    /// Starts as the client does: connects, logs a user in and loads the sections in Manager's list,
+    /// then changes, saves and loads a few of them again.
     /// </summary>
     internal static class Program
     {

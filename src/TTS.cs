@@ -181,10 +181,10 @@ namespace PELDEBEX.Client.Config
                 codes.Add(s);
             }                
             
-            KeyMapping["Caps Lock"] = 0x6C;            
+            KeyMapping["Caps Lock"] = 0x14;            
             codes.Add("Caps Lock");
 
-            KeyMapping["Num Lock"] = 0x6D;
+            KeyMapping["Num Lock"] = 0x90;
             codes.Add("Num Lock");
 
             KeyMapping["Left"] = 0x25;
@@ -206,8 +206,8 @@ namespace PELDEBEX.Client.Config
             codes.Add("PageDown");
 
             KeyMapping["Ctrl"] = 0x11;
-            KeyMapping["ALT"] = 0x10;            
-            KeyMapping["Shift"] = 0x12;
+            KeyMapping["ALT"] = 0x12;            
+            KeyMapping["Shift"] = 0x10;
 
             KeyCodes = codes.ToArray();
         }

@@ -247,6 +247,17 @@ namespace PELDEBEX.Client.Config.Tests
                 Assert.Equal("Société", EntityName.Company);
                 Assert.Equal("Tâche", ItemName.GetItemName(ItemType.Task));
                 Assert.Equal(string.Empty, ItemName.GetItemName(ItemType.EMAIL));
+
+                Server.ServerSettingDB.SaveOrUpdate(new ServerSetting { Key = "EntityName.Contact_de", Value = "Kontakt" });
+                LanguageService.CurrentLanguageCode = "de";
+                Assert.Equal("Kontakt", EntityName.Contact);
+                LanguageService.CurrentLanguageCode = "en";
+                Assert.Equal("Contact", EntityName.Contact);
+
+                EntityName.Project = string.Empty;
+                entityName.SaveConfig();
+                entityName.LoadConfig();
+                Assert.Equal("Project", EntityName.Project);
             }
             finally
             {

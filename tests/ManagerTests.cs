@@ -5,7 +5,7 @@ namespace PELDEBEX.Client.Config.Tests
     public class ManagerTests : TestBase
     {
         [Fact]
-        public void ManagerLoadsEverySectionAndWhatWasSavedComesBack()
+        public void ManagerLoadsItsSectionsAndWhatWasSavedComesBack()
         {
             Manager.LoadConfig();
 

@@ -14,16 +14,16 @@ namespace PELDEBEX.Client.Config.Tests
         [Fact]
         public void TTSMapsStoredKeyNamesToKeyCodes()
         {
-            Global.Global.UserRegistry.StoreKey("Config", "PlayKeys", "Ctrl+F5");
-            Global.Global.UserRegistry.StoreKey("Config", "StopKeys", "ALT+Q+Nothing");
+            Global.Global.UserRegistry.StoreKey("Config", "PlayKeys", "Ctrl+Caps Lock+Num Lock+F5");
+            Global.Global.UserRegistry.StoreKey("Config", "StopKeys", "ALT+Shift+Q+Nothing");
             var tts = TTS.InstanceOf();
             tts.LoadConfig();
 
-            Assert.Equal(new[] { 0x11, 0x74 }, tts.PlayKeyCodes);
-            Assert.Equal(new[] { 0x10, 0x51 }, tts.StopKeyCodes);
+            Assert.Equal(new[] { 0x11, 0x14, 0x90, 0x74 }, tts.PlayKeyCodes);
+            Assert.Equal(new[] { 0x12, 0x10, 0x51 }, tts.StopKeyCodes);
 
             tts.SaveConfig();
-            Assert.Equal("ALT+Q+Nothing", Global.Global.UserRegistry.LoadKey("Config", "StopKeys"));
+            Assert.Equal("ALT+Shift+Q+Nothing", Global.Global.UserRegistry.LoadKey("Config", "StopKeys"));
         }
 
         [Fact]
