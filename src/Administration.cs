@@ -93,8 +93,8 @@ namespace PELDEBEX.Client.Config
                     LinkingSettings = JsonUtils.FromJson<AdministrationSettings<Linking>>(serverSetting.Value) ?? new AdministrationSettings<Linking>();
                     if (v == -1)
                     {
-                        // The indexer adds the shared static entry when missing, so setting
-                        // IsAllowed here can change that static instance too.
+                        // The indexer adds a copy of the shared static entry when missing, so
+                        // setting IsAllowed here leaves that static instance as it is.
                         LinkingSettings[Linking.AllowShareProjectContacts].IsAllowed = true;
                         LinkingSettings[Linking.AllowShareProjectCompanies].IsAllowed = true;
                     }
@@ -214,8 +214,8 @@ namespace PELDEBEX.Client.Config
         }
 
         /// <summary>
-        /// Reading an absent key adds that key object itself, so a read can grow the list and hand
-        /// back the caller's own instance.
+        /// Reading an absent key adds a copy of that key object, so a read can grow the list but
+        /// never stores the caller's own (possibly shared static) instance.
         /// </summary>
         public T this[T t]
         {
@@ -225,7 +225,7 @@ namespace PELDEBEX.Client.Config
                 {
                     if (!Values.Contains(t))
                     {
-                        Values.Add(t);
+                        Values.Add(XmlDataClass.FromXml<T>(XmlDataClass.ToXml(t)));
                     }
                 }
                 catch (Exception e)
@@ -271,8 +271,8 @@ namespace PELDEBEX.Client.Config
         }
 
         /// <summary>
-        /// These are shared mutable instances; the indexer may store them directly in a settings
-        /// list, so writes to IsAllowed there reach every user of the static.
+        /// These are shared mutable instances; the indexer stores a copy of them in a settings
+        /// list, so writes to IsAllowed there do not reach the static.
         /// </summary>
         public static Linking AllowShareContactsCompanies = new Linking
                                                             {
@@ -335,9 +335,8 @@ namespace PELDEBEX.Client.Config
 
         public override int GetHashCode()
         {
-            // IsAllowed is part of the hash but not of equality, so equal entries with different
-            // flags hash differently.
-            return (LinkingSetting.GetHashCode() * 397) ^ IsAllowed.GetHashCode();
+            // The hash uses LinkingSetting alone, as equality does, so equal entries hash alike.
+            return LinkingSetting.GetHashCode();
         }
 
         public override bool Equals(object obj)

@@ -8,8 +8,8 @@ namespace PELDEBEX.Client.Config
     public class Connector: IEquatable<Connector>
     {
         /// <summary>
-        /// Shared mutable instances with an empty value; an indexer read on a settings list can
-        /// store them as they are.
+        /// Shared mutable instances with an empty value; an indexer read on a settings list
+        /// stores a copy of them.
         /// </summary>
         public static Connector OrganizationID = new Connector {Value = "", FieldName = Fields.OrganizationID};
         public static Connector URL = new Connector {Value = "", FieldName = Fields.URL};
@@ -46,9 +46,8 @@ namespace PELDEBEX.Client.Config
 
         public override int GetHashCode()
         {
-            // The hash uses Value while equality uses FieldName, so equal connectors with
-            // different values hash differently.
-            return (Value ?? "").GetHashCode();
+            // The hash uses FieldName alone, as equality does, so equal connectors hash alike.
+            return FieldName.GetHashCode();
         }
 
         public override bool Equals(object obj)

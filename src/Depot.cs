@@ -185,15 +185,15 @@ namespace PELDEBEX.Client.Config
                 placesBarKey.SetValue("BackupHidden", 0);
                 placesBarKey.SetValue("BackupNonFileSystem", 0);
 
-                // Visibility is set on the unsuffixed Place-N key, so the remote result decides
-                // Hide on the same key the local branch set; the remote step runs second and wins.
+                // A found remote folder also shows the unsuffixed Place-N key; a missing one hides
+                // only its own suffixed entry below, never the local one.
                 placesBarItemPath = string.Format("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\PlacesBar\\{0}", placeName);
                 placesBarKey = Registry.CurrentUser.CreateSubKey(placesBarItemPath);
                 placesBarKey.SetValue("Hide", 0);
             }
             else
             {
-                placesBarItemPath = string.Format("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\PlacesBar\\{0}", placeName);
+                placesBarItemPath = string.Format("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\PlacesBar\\{0}_{1}", placeName, ipb);
                 placesBarKey = Registry.CurrentUser.CreateSubKey(placesBarItemPath);
                 placesBarKey.SetValue("Hide", 1);
             }

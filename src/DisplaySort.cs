@@ -99,10 +99,10 @@ namespace PELDEBEX.Client.Config
 		{
             Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, "ContactIfDisplayFirstLast", ContactIfDisplayFirstLast);
 		    Global.Global.ContactDisplayFirstLast = ContactIfDisplayFirstLast;
-			// Saving writes only to the old key names; LoadConfig checks the new keys first, so a
-			// value there overrides anything saved here.
-			Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, Constance.StandardRegitstry.ShowTypeOld, ShowType);
-			Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, Constance.StandardRegitstry.SortByTypeOld, SortByType);
+			// Saving writes to the new key names, which LoadConfig checks first; the old keys are
+			// only read as a fallback.
+			Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, Constance.StandardRegitstry.ShowType, ShowType);
+			Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, Constance.StandardRegitstry.SortByType, SortByType);
 
 			foreach (EntityType entityType in Enum.GetValues(typeof(EntityType)))
 			{

@@ -110,7 +110,7 @@ namespace PELDEBEX.Client.Config
 
         private string LoadMessageFromSetting(string keyName, string defaultMessage)
         {
-            string message = null;
+            string message = defaultMessage;
             try
             {
                 // Keys are per language: "<name>_<code>", so each language keeps its own custom
@@ -128,8 +128,8 @@ namespace PELDEBEX.Client.Config
             }
             catch (Exception ex)
             {
-                // On any server error the method returns null rather than the default, and
-                // LoadConfig assigns that null to the field.
+                // On any server error the method returns the default, so the field keeps its
+                // current name.
                 mLogger.LogError(ex, "Error when LoadMessageFromSetting");
             }
 

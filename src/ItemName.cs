@@ -229,10 +229,10 @@ namespace PELDEBEX.Client.Config
         /// </summary>
         /// <param name="keyword">The Key</param>
         /// <param name="defaultValue">The default value.</param>
-        /// <returns>the setting; the default value if the setting does not exist or is empty, null if loading fails.</returns>
+        /// <returns>the setting; the default value if the setting does not exist, is empty or loading fails.</returns>
         string LoadStr(string keyword, string defaultValue)
         {
-            string result = null;
+            string result = defaultValue;
 
             try
             {
@@ -253,8 +253,7 @@ namespace PELDEBEX.Client.Config
             }
             catch (Exception e)
             {
-                // On failure result stays null and that null is returned, so the field being
-                // loaded ends up null rather than keeping its previous name.
+                // On failure result stays the default, so the field keeps its previous name.
                 _logger.LogError(e, "login.tryit");
             }
 

@@ -170,7 +170,7 @@ namespace PELDEBEX.Client.Config
                         {
                             LoadDockManager(key, info.Name, (DockManager)info.GetValue(item.Control));
                         }
-                        else if (fieldType.IsSubclassOf(typeof(TreeList)))
+                        else if (fieldType == typeof(TreeList) || fieldType.IsSubclassOf(typeof(TreeList)))
                         {
                             LoadTreeList(key, info.Name, (TreeList)info.GetValue(item.Control));
                         }
@@ -310,7 +310,7 @@ namespace PELDEBEX.Client.Config
                         {
                             SaveDockManager(key, info.Name, (DockManager)info.GetValue(item.Control));
                         }
-                        else if (fieldType.IsSubclassOf(typeof(TreeList)))
+                        else if (fieldType == typeof(TreeList) || fieldType.IsSubclassOf(typeof(TreeList)))
                         {
                             SaveTreeList(key, info.Name, (TreeList)info.GetValue(item.Control));
                         }

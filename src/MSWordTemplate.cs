@@ -24,18 +24,23 @@ namespace PELDEBEX.Client.Config
             }
         }
         /// <summary>
-        /// Returns the current number and then stores the next one; starting at 5, the caller gets
-        /// 5 and the server holds 6. Reading this property has side effects, so a debugger watch
-        /// also advances it.
+        /// Reloads the stored number, returns it and then stores the next one; with 5 stored, the
+        /// caller gets 5 and the server holds 6. The reload and the lock keep a number that another
+        /// client or thread took from being handed out again. Reading this property has side
+        /// effects, so a debugger watch also advances it.
         /// </summary>
         public long AutoNumberIncrement
         {
             get
             {
-                long ret = _autoNumber;
-                _autoNumber++;
-                SaveConfig();
-                return ret;
+                lock (semaphore)
+                {
+                    LoadConfig();
+                    long ret = _autoNumber;
+                    _autoNumber++;
+                    SaveConfig();
+                    return ret;
+                }
             }
         }
 

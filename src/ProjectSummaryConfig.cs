@@ -120,7 +120,7 @@ namespace PELDEBEX.Client.Config
                 Name = "ProjectSummary.Category",
                 Id = "Category",
                 Visible = true,
-                Order = 6,
+                Order = 3,
                 Max = 5
             };
 

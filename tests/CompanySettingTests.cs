@@ -58,6 +58,8 @@ namespace PELDEBEX.Client.Config.Tests
             connectors.Add(new Connector { FieldName = Connector.Fields.URL, Value = "u" });
             connectors.Add(new Connector { FieldName = Connector.Fields.OrganizationID, Value = "b" });
             Assert.Equal(new[] { "b", "u" }, connectors.Values.ConvertAll(connector => connector.Value));
+            Assert.Single(new HashSet<Connector> { new Connector { FieldName = Connector.Fields.URL, Value = "a" }, new Connector { FieldName = Connector.Fields.URL, Value = "b" } });
+            Assert.Single(new HashSet<Linking> { new Linking { LinkingSetting = LinkingSettings.LinkContactsCompanies }, new Linking { LinkingSetting = LinkingSettings.LinkContactsCompanies, IsAllowed = false } });
 
             var fields = new AdministrationSettings<MandatoryField>();
             fields.Add(MandatoryField.ContactEmailField);
@@ -68,7 +70,7 @@ namespace PELDEBEX.Client.Config.Tests
 
             var permissions = new AdministrationSettings<Permission>();
             var denied = new Permission { PermissionSetting = Permission.PermissionsEnum.AllowDeleteItems, IsAllowed = false };
-            Assert.Same(denied, permissions[denied]);
+            Assert.NotSame(denied, permissions[denied]);
             Assert.False(permissions[Permission.AllowDeleteItems].IsAllowed);
             Assert.Single(permissions.Values);
 
@@ -161,6 +163,10 @@ namespace PELDEBEX.Client.Config.Tests
             template.LoadConfig();
             Assert.Equal(6, template.AutoNumber);
             Assert.Equal(6L, Server.ServerSettingDB.Get(ServerSetting.MSWordTemplateAutoNumber).Value.FromXml<long>());
+
+            Server.ServerSettingDB.SaveOrUpdate(new ServerSetting { Key = ServerSetting.MSWordTemplateAutoNumber, Value = 10L.ToXml() });
+            Assert.Equal(10, template.AutoNumberIncrement);
+            Assert.Equal(11L, Server.ServerSettingDB.Get(ServerSetting.MSWordTemplateAutoNumber).Value.FromXml<long>());
         }
 
         [Fact]
@@ -258,9 +264,16 @@ namespace PELDEBEX.Client.Config.Tests
                 entityName.SaveConfig();
                 entityName.LoadConfig();
                 Assert.Equal("Project", EntityName.Project);
+
+                Server.Disconnected = true;
+                entityName.LoadConfig();
+                itemName.LoadConfig();
+                Assert.Equal("Project", EntityName.Project);
+                Assert.Equal("Tasks", ItemName.TaskPlural);
             }
             finally
             {
+                Server.Disconnected = false;
                 LanguageService.CurrentLanguageCode = "en";
             }
         }

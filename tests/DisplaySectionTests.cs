@@ -193,10 +193,12 @@ namespace PELDEBEX.Client.Config.Tests
         [Fact]
         public void DisplaySortRoundTrip()
         {
+            Global.Global.UserRegistry.StoreBool(Constance.StandardRegitstry.DisplaySort, Constance.StandardRegitstry.SortByType, true);
             var sort = DisplaySort.InstanceOf();
             sort.LoadConfig();
             DisplaySort.ContactIfDisplayFirstLast = false;
             DisplaySort.ShowType = true;
+            DisplaySort.SortByType = false;
             DisplaySort.SortOptionsDic[EntityType.Company] = SortOptions.LastActivityTime;
             DisplaySort.IfArrangeAtoZ[EntityType.Contact] = false;
             sort.SaveConfig();
@@ -209,6 +211,7 @@ namespace PELDEBEX.Client.Config.Tests
             Assert.False(DisplaySort.ContactIfDisplayFirstLast);
             Assert.False(Global.Global.ContactDisplayFirstLast);
             Assert.True(DisplaySort.ShowType);
+            Assert.False(DisplaySort.SortByType);
             Assert.Equal(SortOptions.LastActivityTime, DisplaySort.SortOptionsDic[EntityType.Company]);
             Assert.False(DisplaySort.IfArrangeAtoZ[EntityType.Contact]);
             Assert.True(DisplaySort.IfArrangeAtoZ[EntityType.Document]);

@@ -29,6 +29,7 @@ namespace PELDEBEX.Client.Config.Tests
         {
             public readonly DockManager dockManager = new DockManager { LayoutState = "dock" };
             public readonly ContactTree tree = new ContactTree { LayoutState = "tree" };
+            public readonly TreeList plainTree = new TreeList { LayoutState = "plain" };
             public readonly GridView gridView = new GridView { LayoutState = "grid" };
             public readonly NavBarControl navBar = new NavBarControl { LayoutState = "nav" };
             public readonly SplitContainerControl split = new SplitContainerControl { Width = 800, Height = 300 };
@@ -63,7 +64,7 @@ namespace PELDEBEX.Client.Config.Tests
                 form.split.SplitterPosition = 50;
                 form.split.Horizontal = false;
                 form.leftPanel.Width = 90;
-                form.dockManager.LayoutState = form.tree.LayoutState = form.gridView.LayoutState = form.navBar.LayoutState = "changed";
+                form.dockManager.LayoutState = form.tree.LayoutState = form.gridView.LayoutState = form.navBar.LayoutState = form.plainTree.LayoutState = "changed";
 
                 layout.LoadLayout("Contacts", "Main", form);
 
@@ -74,8 +75,8 @@ namespace PELDEBEX.Client.Config.Tests
                 Assert.True(form.split.Horizontal);
                 Assert.Equal(320, form.split.SplitterPosition);
                 Assert.Equal(180, form.leftPanel.Width);
-                Assert.Equal(new[] { "dock", "tree", "grid", "nav" },
-                    new[] { form.dockManager.LayoutState, form.tree.LayoutState, form.gridView.LayoutState, form.navBar.LayoutState });
+                Assert.Equal(new[] { "dock", "tree", "plain", "grid", "nav" },
+                    new[] { form.dockManager.LayoutState, form.tree.LayoutState, form.plainTree.LayoutState, form.gridView.LayoutState, form.navBar.LayoutState });
 
                 form.Size = new Size(500, 400);
                 layout.LoadLayout("Orders", "Main", form);

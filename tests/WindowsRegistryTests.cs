@@ -91,6 +91,11 @@ namespace PELDEBEX.Client.Config.Tests
                 {
                     Assert.Equal(local, key.GetValue("Path"));
                     Assert.Equal(0, key.GetValue("BackupHidden"));
+                    Assert.Equal(0, key.GetValue("Hide"));
+                }
+
+                using (var key = Registry.CurrentUser.OpenSubKey(item + "_1"))
+                {
                     Assert.Equal(1, key.GetValue("Hide"));
                 }
             }

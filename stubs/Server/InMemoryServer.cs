@@ -39,6 +39,9 @@ namespace PELDEBEX.Server.Stub
         /// <summary>The project's bulk e-mail address.</summary>
         public string BulkEmailAddress { get; set; }
 
+        /// <summary>While set, reading a company-wide setting throws, as on a lost connection.</summary>
+        public bool Disconnected { get; set; }
+
         /// <summary>Forgets everything stored.</summary>
         public void Clear()
         {
@@ -96,6 +99,11 @@ namespace PELDEBEX.Server.Stub
 
         ServerSetting IServerSettingDB.Get(string key)
         {
+            if (Disconnected)
+            {
+                throw new InvalidOperationException("The connection to the server is lost.");
+            }
+
             lock (this)
             {
                 return _serverSettings.TryGetValue(key, out var setting) ? Copy(setting) : null;
