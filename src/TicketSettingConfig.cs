@@ -18,13 +18,7 @@ namespace PELDEBEX.Client.Config
 		{
 			lock (TicketSettingConfig.syncLock)
 			{
-				TicketSettingConfig result;
-				if ((result = TicketSettingConfig.instance) == null)
-				{
-					result = (TicketSettingConfig.instance = new TicketSettingConfig());
-				}
-
-				return result;
+				return TicketSettingConfig.instance ??= new TicketSettingConfig();
 			}
 		}
 
@@ -56,7 +50,7 @@ namespace PELDEBEX.Client.Config
 			{
 				// Failures are only logged, leaving CurrentSetting as it was; callers get no
 				// exception.
-				TicketSettingConfig.logger.LogError(ex, StringTable.Get(2192), new object[0]);
+				TicketSettingConfig.logger.LogError(ex, StringTable.Get(2192));
 			}
 		}
 
@@ -74,7 +68,7 @@ namespace PELDEBEX.Client.Config
 			}
 			catch (Exception ex)
 			{
-				TicketSettingConfig.logger.LogError(ex, StringTable.Get(2234), new object[0]);
+				TicketSettingConfig.logger.LogError(ex, StringTable.Get(2234));
 			}
 		}
 

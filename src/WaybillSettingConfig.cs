@@ -18,13 +18,7 @@ namespace PELDEBEX.Client.Config
 		{
 			lock (WaybillSettingConfig.syncLock)
 			{
-				WaybillSettingConfig result;
-				if ((result = WaybillSettingConfig.instance) == null)
-				{
-					result = (WaybillSettingConfig.instance = new WaybillSettingConfig());
-				}
-
-				return result;
+				return WaybillSettingConfig.instance ??= new WaybillSettingConfig();
 			}
 		}
 
@@ -56,7 +50,7 @@ namespace PELDEBEX.Client.Config
 			{
 				// Failures are only logged, leaving CurrentSetting as it was; callers get no
 				// exception.
-				WaybillSettingConfig.logger.LogError(ex, StringTable.Get(2192), new object[0]);
+				WaybillSettingConfig.logger.LogError(ex, StringTable.Get(2192));
 			}
 		}
 
@@ -74,7 +68,7 @@ namespace PELDEBEX.Client.Config
 			}
 			catch (Exception ex)
 			{
-				WaybillSettingConfig.logger.LogError(ex, StringTable.Get(2234), new object[0]);
+				WaybillSettingConfig.logger.LogError(ex, StringTable.Get(2234));
 			}
 		}
 

@@ -8,13 +8,7 @@ namespace PELDEBEX.Client.Config
 		{
 			lock (Welcome.syncLock)
 			{
-				Welcome result;
-				if ((result = Welcome.instance) == null)
-				{
-					result = (Welcome.instance = new Welcome());
-				}
-
-				return result;
+				return Welcome.instance ??= new Welcome();
 			}
 		}
 
