@@ -121,7 +121,7 @@ namespace PELDEBEX.Client.Config
 
             // The path is remembered so that Exists reports on the last loaded layout. Exists
             // depends on LoadLayout having run first.
-            _registryPath = Registry_Keys.LAYOUT + "\\" + path;
+            _registryPath = Registry_Keys.LAYOUT + Registry_Keys.PATH_SEPARATOR + path;
 
             // With no stored layout the designer layout stays untouched, and no per-control
             // lookups are made.
@@ -220,29 +220,25 @@ namespace PELDEBEX.Client.Config
 
                     Control.ControlCollection controls = item.Control.Controls;
 
-                    foreach (Control control1 in controls)
+                    foreach (Control child in controls)
                     {
                         {
                             // Only container-like controls (forms, panels, user controls, tab
                             // controls and tab pages) are descended into. Other controls are
                             // reached only as fields of their owner.
-                            if (!IfNeedSave(control1))
+                            if (!IfNeedSave(child))
                                 continue;
-
-                            WalkingItem item1;
 
                             // The Name is the path segment, falling back to Text. A control with
                             // neither has no stable key, so it and everything below it are left
                             // out.
-                            if (!string.IsNullOrEmpty(control1.Name))
+                            if (!string.IsNullOrEmpty(child.Name))
                             {
-                                item1 = new WalkingItem(key, control1.Name, control1);
-                                stack.Push(item1);
+                                stack.Push(new WalkingItem(key, child.Name, child));
                             }
-                            else if (!string.IsNullOrEmpty(control1.Text))
+                            else if (!string.IsNullOrEmpty(child.Text))
                             {
-                                item1 = new WalkingItem(key, control1.Text, control1);
-                                stack.Push(item1);
+                                stack.Push(new WalkingItem(key, child.Text, child));
                             }
                         }
                     }
@@ -360,22 +356,20 @@ namespace PELDEBEX.Client.Config
 
                     Control.ControlCollection controls = item.Control.Controls;
 
-                    foreach (Control control1 in controls)
+                    foreach (Control child in controls)
                     {
-                        if (!IfNeedSave(control1))
+                        if (!IfNeedSave(child))
                             continue;
 
                         // The naming rule matches LoadLayout: Name, then Text, otherwise the
                         // control is skipped.
-                        if (!string.IsNullOrEmpty(control1.Name))
+                        if (!string.IsNullOrEmpty(child.Name))
                         {
-                            var item1 = new WalkingItem(key, control1.Name, control1);
-                            stack.Push(item1);
+                            stack.Push(new WalkingItem(key, child.Name, child));
                         }
-                        else if (!string.IsNullOrEmpty(control1.Text))
+                        else if (!string.IsNullOrEmpty(child.Text))
                         {
-                            var item1 = new WalkingItem(key, control1.Text, control1);
-                            stack.Push(item1);
+                            stack.Push(new WalkingItem(key, child.Text, child));
                         }
                     }
                 }

@@ -74,9 +74,9 @@ namespace PELDEBEX.Client.Config
                 }
             }
 
-            // The server config is cast through object to RecordingRules. A different runtime type
-            // throws InvalidCastException here; only a null result is handled.
-            var rules = (RecordingRules)(object)m_server.ClientConfigDB.GetConfig(ClientConfigType.itRecordingClient);
+            // The server config is cast to RecordingRules. A different runtime type throws
+            // InvalidCastException here; only a null result is handled.
+            var rules = (RecordingRules)m_server.ClientConfigDB.GetConfig(ClientConfigType.itRecordingClient);
             if (rules != null)
                 IfGlobalAutoRecord = rules.GlobalAutoRecord;
 
