@@ -87,10 +87,10 @@ namespace PELDEBEX.Client.Config
         public void LoadConfig()
         {
             // A null result keeps the current format, which is JPG until a value is loaded.
-            object atom = Global.Global.UserRegistry.LoadEnum("Scan", "OutputFormat", typeof(FileType));
-            if (atom != null)
+            object format = Global.Global.UserRegistry.LoadEnum("Scan", "OutputFormat", typeof(FileType));
+            if (format != null)
             {
-                OutputFormat = (FileType)atom;
+                OutputFormat = (FileType)format;
             }
 
             string newValue = Global.Global.UserRegistry.LoadKey("Scan", "Scanner");

@@ -112,70 +112,70 @@ namespace PELDEBEX.Client.Config
                 if (xml?.Value != null)
                     NameField = XmlDataClass.FromXml<FieldLabelConfig>(xml.Value);
 
-                var xml1 = serverSettingDB.Get(StartDateId);
-                if (xml1?.Value != null)
-                    StartDateField = XmlDataClass.FromXml<FieldLabelConfig>(xml1.Value);
+                var startDateSetting = serverSettingDB.Get(StartDateId);
+                if (startDateSetting?.Value != null)
+                    StartDateField = XmlDataClass.FromXml<FieldLabelConfig>(startDateSetting.Value);
 
-                var xml2 = serverSettingDB.Get(EndDateId);
-                if (xml2?.Value != null)
-                    EndDateField = XmlDataClass.FromXml<FieldLabelConfig>(xml2.Value);
+                var endDateSetting = serverSettingDB.Get(EndDateId);
+                if (endDateSetting?.Value != null)
+                    EndDateField = XmlDataClass.FromXml<FieldLabelConfig>(endDateSetting.Value);
 
-                var xml3 = serverSettingDB.Get(TypeId);
-                if (xml3?.Value != null)
-                    TypeField = XmlDataClass.FromXml<FieldLabelConfig>(xml3.Value);
+                var typeSetting = serverSettingDB.Get(TypeId);
+                if (typeSetting?.Value != null)
+                    TypeField = XmlDataClass.FromXml<FieldLabelConfig>(typeSetting.Value);
 
-                var xml4 = serverSettingDB.Get(PriorityId);
-                if (xml4?.Value != null)
-                    PriorityField = XmlDataClass.FromXml<FieldLabelConfig>(xml4.Value);
+                var prioritySetting = serverSettingDB.Get(PriorityId);
+                if (prioritySetting?.Value != null)
+                    PriorityField = XmlDataClass.FromXml<FieldLabelConfig>(prioritySetting.Value);
 
-                var xml5 = serverSettingDB.Get(StatusId);
-                if (xml5?.Value != null)
-                    StatusField = XmlDataClass.FromXml<FieldLabelConfig>(xml5.Value);
+                var statusSetting = serverSettingDB.Get(StatusId);
+                if (statusSetting?.Value != null)
+                    StatusField = XmlDataClass.FromXml<FieldLabelConfig>(statusSetting.Value);
 
-                var xml6 = serverSettingDB.Get(CompleteId);
-                if (xml6?.Value != null)
-                    CompleteField = XmlDataClass.FromXml<FieldLabelConfig>(xml6.Value);
+                var completeSetting = serverSettingDB.Get(CompleteId);
+                if (completeSetting?.Value != null)
+                    CompleteField = XmlDataClass.FromXml<FieldLabelConfig>(completeSetting.Value);
 
-                var xml7 = serverSettingDB.Get(EmailReminderId);
-                if (xml7?.Value != null)
-                    EmailReminderField = XmlDataClass.FromXml<FieldLabelConfig>(xml7.Value);
+                var emailReminderSetting = serverSettingDB.Get(EmailReminderId);
+                if (emailReminderSetting?.Value != null)
+                    EmailReminderField = XmlDataClass.FromXml<FieldLabelConfig>(emailReminderSetting.Value);
 
-                var xml8 = serverSettingDB.Get(PopupReminderId);
-                if (xml8?.Value != null)
-                    PopupReminderField = XmlDataClass.FromXml<FieldLabelConfig>(xml8.Value);
+                var popupReminderSetting = serverSettingDB.Get(PopupReminderId);
+                if (popupReminderSetting?.Value != null)
+                    PopupReminderField = XmlDataClass.FromXml<FieldLabelConfig>(popupReminderSetting.Value);
 
-                var xml9 = serverSettingDB.Get(LinksId);
-                if (xml9?.Value != null)
-                    LinksField = XmlDataClass.FromXml<FieldLabelConfig>(xml9.Value);
+                var linksSetting = serverSettingDB.Get(LinksId);
+                if (linksSetting?.Value != null)
+                    LinksField = XmlDataClass.FromXml<FieldLabelConfig>(linksSetting.Value);
 
-                var xml10 = serverSettingDB.Get(AssignToId);
-                if (xml10?.Value != null)
-                    AssignToField = XmlDataClass.FromXml<FieldLabelConfig>(xml10.Value);
+                var assignToSetting = serverSettingDB.Get(AssignToId);
+                if (assignToSetting?.Value != null)
+                    AssignToField = XmlDataClass.FromXml<FieldLabelConfig>(assignToSetting.Value);
 
-                var xml11 = serverSettingDB.Get(AttachmentsId);
-                if (xml11?.Value != null)
-                    AttachmentsField = XmlDataClass.FromXml<FieldLabelConfig>(xml11.Value);
+                var attachmentsSetting = serverSettingDB.Get(AttachmentsId);
+                if (attachmentsSetting?.Value != null)
+                    AttachmentsField = XmlDataClass.FromXml<FieldLabelConfig>(attachmentsSetting.Value);
 
-                var xml12 = serverSettingDB.Get(ViewHistoryId);
-                if (xml12?.Value != null)
-                    ViewHistoryField = XmlDataClass.FromXml<FieldLabelConfig>(xml12.Value);
+                var viewHistorySetting = serverSettingDB.Get(ViewHistoryId);
+                if (viewHistorySetting?.Value != null)
+                    ViewHistoryField = XmlDataClass.FromXml<FieldLabelConfig>(viewHistorySetting.Value);
 
-                var xml13 = serverSettingDB.Get(LinkedItemsId);
-                if (xml13?.Value != null)
-                    LinkedItemsField = XmlDataClass.FromXml<FieldLabelConfig>(xml13.Value);
+                var linkedItemsSetting = serverSettingDB.Get(LinkedItemsId);
+                if (linkedItemsSetting?.Value != null)
+                    LinkedItemsField = XmlDataClass.FromXml<FieldLabelConfig>(linkedItemsSetting.Value);
 
 
-                var xml14 = serverSettingDB.Get(TaskCustomField1Id);
-                if (xml14?.Value != null)
-                    CustomField1Field = XmlDataClass.FromXml<FieldLabelConfig>(xml14.Value);
+                var customField1Setting = serverSettingDB.Get(TaskCustomField1Id);
+                if (customField1Setting?.Value != null)
+                    CustomField1Field = XmlDataClass.FromXml<FieldLabelConfig>(customField1Setting.Value);
 
-                var xml15 = serverSettingDB.Get(TaskCustomField2Id);
-                if (xml15?.Value != null)
-                    CustomField2Field = XmlDataClass.FromXml<FieldLabelConfig>(xml15.Value);
+                var customField2Setting = serverSettingDB.Get(TaskCustomField2Id);
+                if (customField2Setting?.Value != null)
+                    CustomField2Field = XmlDataClass.FromXml<FieldLabelConfig>(customField2Setting.Value);
 
-                var xml16 = serverSettingDB.Get(TaskCustomField3Id);
-                if (xml16?.Value != null)
-                    CustomField3Field = XmlDataClass.FromXml<FieldLabelConfig>(xml16.Value);
+                var customField3Setting = serverSettingDB.Get(TaskCustomField3Id);
+                if (customField3Setting?.Value != null)
+                    CustomField3Field = XmlDataClass.FromXml<FieldLabelConfig>(customField3Setting.Value);
 
                 // default fields name
                 NameField.Name = TaskFieldNameName;

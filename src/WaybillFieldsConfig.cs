@@ -98,76 +98,76 @@ namespace PELDEBEX.Client.Config
                     Status = XmlDataClass.FromXml<FieldLabelConfig>(setting.Value);
                 }
 
-                var setting1 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_NUMBER_ID);
-                if (setting1?.Value != null)
+                var waybillNumberSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_NUMBER_ID);
+                if (waybillNumberSetting?.Value != null)
                 {
-                    WaybillNumber = XmlDataClass.FromXml<FieldLabelConfig>(setting1.Value);
+                    WaybillNumber = XmlDataClass.FromXml<FieldLabelConfig>(waybillNumberSetting.Value);
                 }
 
-                var setting2 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PICKUP_AT_STREET_ID);
-                if (setting2?.Value != null)
+                var pickupAtStreetSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PICKUP_AT_STREET_ID);
+                if (pickupAtStreetSetting?.Value != null)
                 {
-                    PickupAtStreet = XmlDataClass.FromXml<FieldLabelConfig>(setting2.Value);
+                    PickupAtStreet = XmlDataClass.FromXml<FieldLabelConfig>(pickupAtStreetSetting.Value);
                 }
 
-                var setting3 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_STREET_ID);
-                if (setting3?.Value != null)
+                var deliverToStreetSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_STREET_ID);
+                if (deliverToStreetSetting?.Value != null)
                 {
-                    DeliverToStreet = XmlDataClass.FromXml<FieldLabelConfig>(setting3.Value);
+                    DeliverToStreet = XmlDataClass.FromXml<FieldLabelConfig>(deliverToStreetSetting.Value);
                 }
 
-                var setting4 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_DATE_ID);
-                if (setting4?.Value != null)
+                var deliverToDateSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_DATE_ID);
+                if (deliverToDateSetting?.Value != null)
                 {
-                    DeliverToDate = XmlDataClass.FromXml<FieldLabelConfig>(setting4.Value);
+                    DeliverToDate = XmlDataClass.FromXml<FieldLabelConfig>(deliverToDateSetting.Value);
                 }
 
-                var setting5 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_TIME_ID);
-                if (setting5?.Value != null)
+                var deliverToTimeSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DELIVER_TO_TIME_ID);
+                if (deliverToTimeSetting?.Value != null)
                 {
-                    DeliverToTime = XmlDataClass.FromXml<FieldLabelConfig>(setting5.Value);
+                    DeliverToTime = XmlDataClass.FromXml<FieldLabelConfig>(deliverToTimeSetting.Value);
                 }
 
-                var setting6 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DATE_CREATED_ID);
-                if (setting6?.Value != null)
+                var dateSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DATE_CREATED_ID);
+                if (dateSetting?.Value != null)
                 {
-                    Date = XmlDataClass.FromXml<FieldLabelConfig>(setting6.Value);
+                    Date = XmlDataClass.FromXml<FieldLabelConfig>(dateSetting.Value);
                 }
 
-                var setting7 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DUE_DATE_ID);
-                if (setting7?.Value != null)
+                var dueDateSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_DUE_DATE_ID);
+                if (dueDateSetting?.Value != null)
                 {
-                    DueDate = XmlDataClass.FromXml<FieldLabelConfig>(setting7.Value);
+                    DueDate = XmlDataClass.FromXml<FieldLabelConfig>(dueDateSetting.Value);
                 }
 
-                var setting8 = _serverSettingDB.Get(FieldNameConstants.CONTACT_FIRST_NAME_ID);
-                if (setting8?.Value != null)
+                var firstNameSetting = _serverSettingDB.Get(FieldNameConstants.CONTACT_FIRST_NAME_ID);
+                if (firstNameSetting?.Value != null)
                 {
-                    FirstName = XmlDataClass.FromXml<FieldLabelConfig>(setting8.Value);
+                    FirstName = XmlDataClass.FromXml<FieldLabelConfig>(firstNameSetting.Value);
                 }
 
-                var setting9 = _serverSettingDB.Get(FieldNameConstants.CONTACT_LAST_NAME_ID);
-                if (setting9?.Value != null)
+                var lastNameSetting = _serverSettingDB.Get(FieldNameConstants.CONTACT_LAST_NAME_ID);
+                if (lastNameSetting?.Value != null)
                 {
-                    LastName = XmlDataClass.FromXml<FieldLabelConfig>(setting9.Value);
+                    LastName = XmlDataClass.FromXml<FieldLabelConfig>(lastNameSetting.Value);
                 }
 
-                var setting10 = _serverSettingDB.Get(FieldNameConstants.CONTACT_COMPANY_NAME_ID);
-                if (setting10?.Value != null)
+                var companyNameSetting = _serverSettingDB.Get(FieldNameConstants.CONTACT_COMPANY_NAME_ID);
+                if (companyNameSetting?.Value != null)
                 {
-                    CompanyName = XmlDataClass.FromXml<FieldLabelConfig>(setting10.Value);
+                    CompanyName = XmlDataClass.FromXml<FieldLabelConfig>(companyNameSetting.Value);
                 }
 
-                var setting11 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PAY_BALANCE_ID);
-                if (setting11?.Value != null)
+                var balanceSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PAY_BALANCE_ID);
+                if (balanceSetting?.Value != null)
                 {
-                    Balance = XmlDataClass.FromXml<FieldLabelConfig>(setting11.Value);
+                    Balance = XmlDataClass.FromXml<FieldLabelConfig>(balanceSetting.Value);
                 }
 
-                var setting12 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PAY_TOTAL_ID);
-                if (setting12?.Value != null)
+                var totalSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_PAY_TOTAL_ID);
+                if (totalSetting?.Value != null)
                 {
-                    Total = XmlDataClass.FromXml<FieldLabelConfig>(setting12.Value);
+                    Total = XmlDataClass.FromXml<FieldLabelConfig>(totalSetting.Value);
                 }
 
                 // Name is reapplied after loading because deserialized objects replace the

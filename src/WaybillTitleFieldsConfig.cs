@@ -79,28 +79,28 @@ namespace PELDEBEX.Client.Config
                     PickupAt = XmlDataClass.FromXml<FieldLabelConfig>(setting.Value);
                 }
 
-                var setting1 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_DELIVER_TO_ID);
-                if (setting1?.Value != null)
+                var deliverToSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_DELIVER_TO_ID);
+                if (deliverToSetting?.Value != null)
                 {
-                    DeliverTo = XmlDataClass.FromXml<FieldLabelConfig>(setting1.Value);
+                    DeliverTo = XmlDataClass.FromXml<FieldLabelConfig>(deliverToSetting.Value);
                 }
 
-                var setting2 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_THIRD_PARTY_ID);
-                if (setting2?.Value != null)
+                var thirdPartySetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_THIRD_PARTY_ID);
+                if (thirdPartySetting?.Value != null)
                 {
-                    ThirdParty = XmlDataClass.FromXml<FieldLabelConfig>(setting2.Value);
+                    ThirdParty = XmlDataClass.FromXml<FieldLabelConfig>(thirdPartySetting.Value);
                 }
 
-                var setting3 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_PARCEL_DETAILS_ID);
-                if (setting3?.Value != null)
+                var parcelDetailsSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_PARCEL_DETAILS_ID);
+                if (parcelDetailsSetting?.Value != null)
                 {
-                    ParcelDetails = XmlDataClass.FromXml<FieldLabelConfig>(setting3.Value);
+                    ParcelDetails = XmlDataClass.FromXml<FieldLabelConfig>(parcelDetailsSetting.Value);
                 }
 
-                var setting4 = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_SPECIAL_INSTRUCTIONS_ID);
-                if (setting4?.Value != null)
+                var specialInstructionsSetting = _serverSettingDB.Get(FieldNameConstants.WAYBILL_TITLE_SPECIAL_INSTRUCTIONS_ID);
+                if (specialInstructionsSetting?.Value != null)
                 {
-                    SpecialInstructions = XmlDataClass.FromXml<FieldLabelConfig>(setting4.Value);
+                    SpecialInstructions = XmlDataClass.FromXml<FieldLabelConfig>(specialInstructionsSetting.Value);
                 }
 
                 // Name is set after loading because a deserialized object replaces the default
